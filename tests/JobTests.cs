@@ -10,8 +10,7 @@ public class JobTests : SceneTest
     public void CountDownShowsTheTimeAndLoadsGameOverOnceAtZero()
     {
         Host.ScenesInBuild.Add("GameOver");
-        count_down timer = new GameObject("Timer").AddComponent<count_down>();
-        timer.textMeshProUGUI = timer.gameObject.AddComponent<TextMeshProUGUI>();
+        count_down timer = Timer(new GameObject("Timer"));
         timer.totalTime = 1f;
         Host.Frame(0.25f);
         Assert.Equal("1.00", timer.textMeshProUGUI.text);
@@ -56,11 +55,8 @@ public class JobTests : SceneTest
         GameObject player = Piece("Player", null);
         player.tag = "Player";
         player.AddComponent<mask_centre>().isScrew = true;
-        GameObject checkpoint = Piece("Checkpoint", null);
-        checkpoint.tag = "GuDing";
-        count_down timer = checkpoint.AddComponent<count_down>();
-        timer.textMeshProUGUI = checkpoint.AddComponent<TextMeshProUGUI>();
-        checkpoint.AddComponent<ChangeSpriteAlpha>();
+        GameObject checkpoint = Checkpoint();
+        count_down timer = checkpoint.GetComponent<count_down>();
         SpriteRenderer sprite = checkpoint.GetComponent<SpriteRenderer>();
         Frames(2, 0.25f);
         Assert.Equal(0f, sprite.color.a);
@@ -118,19 +114,14 @@ public class JobTests : SceneTest
     [Fact]
     public void MatchingMeshFadesTheCubeOutAndDestroysIt()
     {
-        Mesh mesh = new Mesh { name = "Cube" };
-        GameObject cube = new GameObject("Cube");
-        cube.AddComponent<MeshFilter>().sharedMesh = mesh;
-        Material shared = new Material(Shader.Find("Standard"));
-        cube.AddComponent<MeshRenderer>().sharedMaterials = new[] { shared };
-        jianbian fade = cube.AddComponent<jianbian>();
-        fade.TextMeshPro = cube.AddComponent<TextMeshPro>();
-        GameObject other = new GameObject("Other");
-        other.AddComponent<MeshFilter>().sharedMesh = mesh;
+        Mesh mesh = new Mesh();
+        jianbian fade = FadingCube(mesh);
+        Renderer renderer = fade.GetComponent<Renderer>();
+        Material shared = renderer.sharedMaterials[0];
         Host.Frame(0.5f);
-        Host.Collide(cube, other);
+        Host.Collide(fade.gameObject, MeshPiece(mesh, null));
         Host.Frame(0.5f);
-        Material own = cube.GetComponent<Renderer>().material;
+        Material own = renderer.material;
         Assert.NotSame(shared, own);
         Assert.Equal(3000, own.renderQueue);
         Assert.Equal(0.75f, own.color.a);
@@ -142,7 +133,7 @@ public class JobTests : SceneTest
     [Fact]
     public void MatchingSpriteMakesTheSlotAppearThenFadeOut()
     {
-        Sprite circle = new Sprite { name = "circle" };
+        Sprite circle = new Sprite();
         GameObject slot = Piece("Slot", circle);
         jianbian2D fade = slot.AddComponent<jianbian2D>();
         fade.TextMeshPro = slot.AddComponent<TextMeshPro>();
@@ -164,16 +155,13 @@ public class JobTests : SceneTest
     [Fact]
     public void PlayerTakesTheSpriteOfWhatItTouchesAndGetsBonusTime()
     {
-        Sprite circle = new Sprite { name = "circle" };
-        GameObject player = Piece("Player", new Sprite { name = "square" });
+        Sprite circle = new Sprite();
+        GameObject player = Piece("Player", new Sprite());
         Animator animator = player.AddComponent<Animator>();
         player.AddComponent<mask_centre>();
-        count_down timer = new GameObject("Timer").AddComponent<count_down>();
-        timer.textMeshProUGUI = timer.gameObject.AddComponent<TextMeshProUGUI>();
-        GameObject pickup = Piece("Pickup", circle);
-        pickup.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+        count_down timer = Timer(new GameObject("Timer"));
         Host.Frame(0.5f);
-        Host.Collide(player, pickup);
+        Host.Collide(player, MeshPiece(new Mesh(), circle));
         Assert.Same(circle, player.GetComponent<SpriteRenderer>().sprite);
         Assert.False(animator.enabled);
         Assert.Equal(64.5f, timer.currentTime);
