@@ -91,8 +91,8 @@ namespace UnityEngine
         // Messages are found by name whatever their access; what they throw is logged and the frame goes on.
         internal static void Send(Component target, string message, params object[] args)
         {
-            MethodInfo method = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (!(target is MonoBehaviour) || method == null) return;
+            MethodInfo method = target is MonoBehaviour ? target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+            if (method == null) return;
             try
             {
                 method.Invoke(target, method.GetParameters().Length == 0 ? null : args);
