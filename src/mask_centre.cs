@@ -86,8 +86,9 @@ public class mask_centre : MonoBehaviour
                 if (targetRenderer != null) _ = targetRenderer.sharedMaterials;
             }
 
-            // Throws if the other object has no SpriteRenderer, even when it has a mesh.
-            ChangeSprite(collision.gameObject.GetComponent<SpriteRenderer>().sprite);
+            // An object without a SpriteRenderer has no sprite to take, so nothing changes.
+            SpriteRenderer targetSprite = target.GetComponent<SpriteRenderer>();
+            if (targetSprite != null) ChangeSprite(targetSprite.sprite);
         }
     }
 
@@ -112,10 +113,12 @@ public class mask_centre : MonoBehaviour
             }
         }
 
-        Debug.Log(collision.gameObject.GetComponent<SpriteRenderer>().sprite);
+        SpriteRenderer targetSprite = target.GetComponent<SpriteRenderer>();
+        if (targetSprite == null) return;
+        Debug.Log(targetSprite.sprite);
        
-        // Runs even when the mesh check fails; objects without a SpriteRenderer throw here.
-        ChangeSprite(collision.gameObject.GetComponent<SpriteRenderer>().sprite);
+        // Runs even when the mesh check fails; an object without a SpriteRenderer changes nothing.
+        ChangeSprite(targetSprite.sprite);
     }
     
     private void ChangeShape(Mesh newMesh, Material[] newMaterials)

@@ -193,8 +193,10 @@ public class RuleTests : SceneTest
         Host.Collide(player, Piece("Flat", new Sprite()));
         GameObject bare = new GameObject("Bare");
         bare.AddComponent<Collider>();
+        bare.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+        Host.Collide(player, bare);
         Host.Trigger(player, bare);
-        Assert.Contains("NullReferenceException", Errors);
+        Assert.Equal("", Errors);
         Assert.Null(look.sprite);
         Assert.Equal(59.5f, timer.currentTime);
         Sprite circle = new Sprite();
