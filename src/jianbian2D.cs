@@ -46,7 +46,7 @@ public class jianbian2D : MonoBehaviour
         }
     }
 
-    void OnTriggerEnter(Collider collision)
+    void OnTriggerEnter(Collider other)
     {
        
 
@@ -54,7 +54,7 @@ public class jianbian2D : MonoBehaviour
         if (currentState == State.Hidden)
         {
             // 比较自身的Sprite和碰撞物体的Sprite
-            SpriteRenderer otherSpriteRenderer = collision.gameObject.GetComponent<SpriteRenderer>();
+            SpriteRenderer otherSpriteRenderer = other.gameObject.GetComponent<SpriteRenderer>();
             bool spritesMatch = false;
 
             // A null own sprite never matches, so two empty renderers don't count as equal.

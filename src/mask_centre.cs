@@ -92,15 +92,15 @@ public class mask_centre : MonoBehaviour
         }
     }
 
-    private void OnTriggerEnter(Collider collision)
+    private void OnTriggerEnter(Collider other)
     {
-        Debug.Log("Trigger!!!!!!!" + collision);
+        Debug.Log("Trigger!!!!!!!" + other);
 
 
         if (!enableShapeChange || isShapeLocked) return;
 
-        GameObject target = collision.gameObject;
-        if (collision.gameObject.tag == "GuDing") return;
+        GameObject target = other.gameObject;
+        if (other.gameObject.tag == "GuDing") return;
 
         MeshFilter targetMesh = target.GetComponent<MeshFilter>();
 
