@@ -75,9 +75,9 @@ public class mask_centre : MonoBehaviour
         // Objects tagged GuDing never change the shape, checked before anything else.
         if (collision.gameObject.tag== "GuDing") return;
 
-        MeshFilter targetMesh = target.GetComponent<MeshFilter>();
+        MeshFilter targetMeshFilter = target.GetComponent<MeshFilter>();
 
-        if (targetMesh != null && targetMesh.sharedMesh != null)
+        if (targetMeshFilter != null && targetMeshFilter.sharedMesh != null)
         {
             if (updateMaterial)
             {
@@ -102,9 +102,9 @@ public class mask_centre : MonoBehaviour
         GameObject target = other.gameObject;
         if (other.gameObject.tag == "GuDing") return;
 
-        MeshFilter targetMesh = target.GetComponent<MeshFilter>();
+        MeshFilter targetMeshFilter = target.GetComponent<MeshFilter>();
 
-        if (targetMesh != null && targetMesh.sharedMesh != null)
+        if (targetMeshFilter != null && targetMeshFilter.sharedMesh != null)
         {
             if (updateMaterial)
             {
