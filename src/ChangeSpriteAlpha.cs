@@ -34,9 +34,9 @@ public class ChangeSpriteAlpha : MonoBehaviour
         // still runs either way.
         if(other.tag == "Player" && mask_centre.instance.isScrew)
         {
-            Color initialColor = GetComponent<SpriteRenderer>().color;
-            initialColor.a = 1;
-            GetComponent<SpriteRenderer>().color = initialColor;
+            Color opaqueColor = GetComponent<SpriteRenderer>().color;
+            opaqueColor.a = 1;
+            GetComponent<SpriteRenderer>().color = opaqueColor;
         }
         StartFadeOut();
     }
