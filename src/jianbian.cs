@@ -139,7 +139,7 @@ public class jianbian : MonoBehaviour
             material.DisableKeyword("_ALPHATEST_ON");
             material.EnableKeyword("_ALPHABLEND_ON");
             material.DisableKeyword("_ALPHAPREMULTIPLY_ON");
-            material.renderQueue = 3000; // 透明物体渲染队列
+            material.renderQueue = (int)UnityEngine.Rendering.RenderQueue.Transparent; // 透明物体渲染队列
         }
     }
 }

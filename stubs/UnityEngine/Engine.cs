@@ -82,4 +82,5 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.Rendering
 {
     public enum BlendMode { SrcAlpha, OneMinusSrcAlpha }
+    public enum RenderQueue { Transparent = 3000 }
 }
