@@ -126,7 +126,7 @@ public class jianbian : MonoBehaviour
     // 将材质设置为渐变模式
     void EnableFadeMode(Material material)
     {
-        // 1. 设置渲染模式为Fade（支持透明度）
+        // 设置渲染模式为Fade（支持透明度）
         // 在Unity Standard材质中，Mode的值2代表Fade模式
         if (material.shader.name == "Standard")
         {
