@@ -87,8 +87,8 @@ public class mask_centre : MonoBehaviour
             }
 
             // An object without a SpriteRenderer has no sprite to take, so nothing changes.
-            SpriteRenderer targetSprite = target.GetComponent<SpriteRenderer>();
-            if (targetSprite != null) ChangeSprite(targetSprite.sprite);
+            SpriteRenderer targetSpriteRenderer = target.GetComponent<SpriteRenderer>();
+            if (targetSpriteRenderer != null) ChangeSprite(targetSpriteRenderer.sprite);
         }
     }
 
@@ -113,12 +113,12 @@ public class mask_centre : MonoBehaviour
             }
         }
 
-        SpriteRenderer targetSprite = target.GetComponent<SpriteRenderer>();
-        if (targetSprite == null) return;
-        Debug.Log(targetSprite.sprite);
+        SpriteRenderer targetSpriteRenderer = target.GetComponent<SpriteRenderer>();
+        if (targetSpriteRenderer == null) return;
+        Debug.Log(targetSpriteRenderer.sprite);
        
         // Runs even when the mesh check fails; an object without a SpriteRenderer changes nothing.
-        ChangeSprite(targetSprite.sprite);
+        ChangeSprite(targetSpriteRenderer.sprite);
     }
     
     private void ChangeShape(Mesh newMesh, Material[] newMaterials)
